@@ -12,11 +12,11 @@ namespace ZALNERO.Common.CommonWpfTools.Commands {
 		public CloseWindowCommand(Window window) : this(null, null, window) { }
 
 		public CloseWindowCommand(INotifyPropertyChanged notifyPropertyChanged = null, Expression<Func<bool>> canExecuteExpression = null, Window window = null) {
+			canExecute = true;
 			if (notifyPropertyChanged != null) {
 				notifyPropertyChanged.Subscribe(canExecuteExpression, NotifyCanExecuteChanged, nowToo: true);
 			}
 
-			canExecute = true;
 			// The window is fixed here. With none given, the main window at construction time is
 			// used, and if that is null, Execute does nothing. Application.Current must be set.
 			this.window = window ?? Application.Current.MainWindow;
